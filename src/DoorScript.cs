@@ -30,9 +30,10 @@ public class DoorScript : MonoBehaviour
         // Opens when all enemies are gone and, on a key door, only once the key is picked up.
         if (allEnemiesDead && ((keyDoor && matchingKey.key) || !keyDoor))
         {
+            // Plays once, on the frame the door goes from closed to open.
+            if (!anim.GetBool("DoorOpens"))
+                doorOpenSFX.Play();
             anim.SetBool("DoorOpens", true);
-            // Plays again every frame the door stays open.
-            doorOpenSFX.Play();
         }
         else
         {

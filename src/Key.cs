@@ -7,7 +7,9 @@ public class Key : MonoBehaviour
 
     public void OnTriggerEnter2D(Collider2D collision)
     {
-        // Any collider entering sets the key, and the object is then hidden so it fires only once.
+        // Only the player takes the key, and the object is then hidden so it fires only once.
+        if (!collision.gameObject.CompareTag("Player"))
+            return;
         key = true;
         pickupSFX.Play();
         this.gameObject.SetActive(false);

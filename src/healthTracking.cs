@@ -50,6 +50,9 @@ public class healthTracking : MonoBehaviour
 
     public void healing()
     {
+        // At full health there is no lost heart to restore.
+        if (health >= maxHealth)
+            return;
         // Uses the index before increment, restoring the icon for the heart being regained.
         animator = UI[health].GetComponent(typeof(Animator)) as Animator;
         animator.SetBool("Damage", false);

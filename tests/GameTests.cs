@@ -116,6 +116,8 @@ public class GameTests
     public void MeatGivesALostHeartBack()
     {
         var level = new Level();
+        Run(1);
+        level.hearts.healing();
         Shot(level, 0, 0);
         Run(1);
         var meat = Object.Instantiate(level.meat, Vector3.zero, Quaternion.identity);
@@ -234,6 +236,9 @@ public class GameTests
         Run(1);
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
 
+        Shot(level, 6, 3);
+        Run(1);
+        Assert.False(level.key.key);
         level.player.transform.position = level.key.transform.position;
         Run(1);
         Assert.True(level.key.key);
@@ -242,6 +247,9 @@ public class GameTests
         Run(1);
         Assert.True(Open(level.door));
         Assert.True(level.door.doorOpenSFX.isPlaying);
+        level.door.doorOpenSFX.Stop();
+        Run(1);
+        Assert.False(level.door.doorOpenSFX.isPlaying);
         level.player.transform.position = level.door.transform.position;
         Run(1);
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);

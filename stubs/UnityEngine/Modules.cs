@@ -72,6 +72,7 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
     }
 
     public class ParticleSystem : Component
