@@ -11,10 +11,6 @@ public class healthTracking : MonoBehaviour
     List<GameObject> UI = new List<GameObject>();
     int health;
 
-    GameObject temp;
-
-    Animator animator;
-
     public PlayerController player;
 
     AudioSource Audio;
@@ -25,8 +21,7 @@ public class healthTracking : MonoBehaviour
         for(int i = 0; i < maxHealth; i++)
         {
             // Icons sit 0.5 units apart starting at x = -7, so five icons span -7 to -5.
-            temp = Instantiate(hp, new Vector3(i * 0.5f -7, 4, 0), Quaternion.identity, canvas.transform) as GameObject;
-            UI.Add(temp);
+            UI.Add(Instantiate(hp, new Vector3(i * 0.5f -7, 4, 0), Quaternion.identity, canvas.transform) as GameObject);
         }
         Audio = GetComponent<AudioSource>();
     }
@@ -43,8 +38,7 @@ public class healthTracking : MonoBehaviour
         // Decrement first so UI[health] is the icon for the heart just lost, such as index 4 when
         // going from 5 to 4.
         health--;
-        animator = UI[health].GetComponent(typeof(Animator)) as Animator;
-        animator.SetBool("Damage", true);
+        UI[health].GetComponent<Animator>().SetBool("Damage", true);
         Audio.Play();
     }
 
@@ -54,8 +48,7 @@ public class healthTracking : MonoBehaviour
         if (health >= maxHealth)
             return;
         // Uses the index before increment, restoring the icon for the heart being regained.
-        animator = UI[health].GetComponent(typeof(Animator)) as Animator;
-        animator.SetBool("Damage", false);
+        UI[health].GetComponent<Animator>().SetBool("Damage", false);
         health++;
     }
 }
