@@ -27,7 +27,7 @@ public class BasicEnemy : MonoBehaviour
         if(bulletTimer <= 0)
         {
             ((GameObject)Instantiate(bulletOriginal, transform.position, 
-                Quaternion.Euler(new Vector3(0,0,0)))).GetComponent<Bullet>().
+                Quaternion.identity)).GetComponent<Bullet>().
                 direction = (target.position - transform.position).normalized;
             bulletTimer = secsBetweenShots;
             shootSound.Play();
