@@ -19,7 +19,7 @@ public class DamageDetection : MonoBehaviour
     {
         // Touching an enemy deals damage but does not start invincibility, so contact damage can
         // hit again on each new contact.
-        if ((collision.gameObject.CompareTag("Enemy")))
+        if (collision.gameObject.CompareTag("Enemy"))
         {
             if(invincibility <= 0)
             {

@@ -101,15 +101,13 @@ public class PlayerController : MonoBehaviour
                 // player moves.
                 if (firstDashFrame)
                 {
-
-
                     firstDashFrame = false;
                     dashDirection = new Vector2(mousePosition.x - transform.position.x, mousePosition.y - transform.position.y);
                 }
                 // dashDirection need not be normalized, since setting transform.up normalizes it
                 // and speed comes from DashSpeed.
                 transform.up = dashDirection;
-                rb.velocity = (Vector2)transform.up * DashSpeed; ;
+                rb.velocity = (Vector2)transform.up * DashSpeed;
                 dashtime -= Time.deltaTime;
 
                 if (dashtime <= 0)
