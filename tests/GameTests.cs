@@ -1,4 +1,4 @@
-// Each job of the game played through the scripts on the stand-in engine, from an empty scene.
+// Each part of the game played through the scripts on the stand-in engine, from an empty scene.
 using System;
 using System.Linq;
 using UnityEngine;
