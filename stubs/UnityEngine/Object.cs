@@ -68,7 +68,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public bool CompareTag(string tag) => this.tag == tag;
         public void SetActive(bool value) => active = value;
 
